@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Health :MonoBehaviour{
+	public int currentHealth;
+	public int totalHealth;
+}
