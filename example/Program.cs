@@ -54,7 +54,7 @@ public static class Game
                 case "touch": Host.Touch(Collider(w[1]), Collider(w[2])); break;
                 case "part": Host.Part(Collider(w[1]), Collider(w[2])); break;
                 case "send": Find(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); break;
-                case "show": Show(w.Length > 1 ? Find(w[1]) : null); break;
+                case "show": Show(w.Length > 1 ? Find(string.Join(" ", w.Skip(1))) : null); break;
                 default: Console.WriteLine("unknown command: " + w[0]); break;
             }
         }
@@ -100,9 +100,11 @@ public static class Game
 
     static string Describe(object v) => v switch
     {
-        Component c => c ? c.gameObject.name : "null",
+        Component c when c => c.gameObject.name,
         Object o => o ? o.name : "null",
-        ICollection list => $"[{list.Count}]",
+        null => "null",
+        string s => s,
+        ICollection list => "[" + string.Join(", ", list.Cast<object>().Select(Describe)) + "]",
         _ => $"{v}",
     };
 

@@ -74,8 +74,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.GetValueOrDefault(name);
+        public readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.GetValueOrDefault(name);
     }
 }

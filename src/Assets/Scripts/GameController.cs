@@ -106,6 +106,7 @@ public class GameController : MonoBehaviour {
 		if (uiGameOverMenu != null && menuVisiable == false) {
 			//find the end game section on the Game vanas in unity and display it 
 			menuVisiable = true;
+			uiGameOverMenu.IntroGameOver ();
 		}
 	}
 	public void showFailureMissionScreen(){
