@@ -354,7 +354,7 @@ public class JobTests
     }
 
     [Fact]
-    public void GunRules()
+    public void GunAndBulletRules()
     {
         Calm();
         var gun = Seat("Player0(Clone)");
