@@ -100,6 +100,15 @@ public class JobTests
         Assert.True(popup);
         Run("wait 1");
         Assert.False(popup);
+
+        // shown all at once: the life span still runs out and the outro still plays
+        GameController.instance.hazards.launchHazzard();
+        popup = Object.FindObjectOfType<CaptainDailogueController>().gameObject;
+        popup.GetComponent<TextWriter>().showAll = true;
+        Run("wait 0.04");
+        Assert.DoesNotContain("<color", popup.GetComponent<Text>().text);
+        Run("wait 2.6");
+        Assert.False(popup);
     }
 
     [Fact]
@@ -148,11 +157,13 @@ public class JobTests
         engine.ActivateDisrepair();
         var item = Object.FindObjectOfType<ItemController>();
         var sprites = ItemManager.instance.ItemList[item.ItemId];
+        var player = Find<PlayerController>("Player0(Clone)");
+        Run("touch Item(Clone) Player0(Clone)", "wait 0.04", "part Item(Clone) Player0(Clone)", "press Use0", "wait 0.04");
+        Assert.Null(player.ItemInHand);
         Run("touch Item(Clone) Player0(Clone)", "wait 0.04");
         Assert.Same(sprites.ItemActive, item.GetComponent<SpriteRenderer>().sprite);
 
         Run("press Use0", "wait 0.04");
-        var player = Find<PlayerController>("Player0(Clone)");
         Assert.False(item);
         Assert.True(player.ItemInHand.GetComponent<ItemController>().held);
         Assert.Equal(player.body_2d.objectPosition.position, player.ItemInHand.transform.position);
@@ -237,6 +248,7 @@ public class JobTests
         Run("press Exit0", "wait 0.04");
         Assert.True(player.enabled);
         Assert.Null(gun.GetComponent<Activater>().pilot);
+        Assert.False(gun.reticle.activeSelf);
     }
 
     [Fact]

@@ -38,6 +38,7 @@ public class TextWriter : MonoBehaviour
             if (uiText != null)
             {
                 uiText.text = textToWrite;
+                finished = true;
             }
         }
         else

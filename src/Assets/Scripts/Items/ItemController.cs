@@ -54,6 +54,10 @@ public class ItemController : MonoBehaviour {
         if (held == false)
         {
             interactive = false;
+            if (collision.CompareTag("Player"))
+            {
+                collision.gameObject.GetComponent<PlayerController>().itemTouching = null;
+            }
         }
     }
 

@@ -36,7 +36,7 @@ public class Gun_Controller : MonoBehaviour
     }
     public void Exit()
     {
-        reticle.SetActive(true);
+        reticle.SetActive(false);
         FindObjectOfType<FocusController>().RemoveTarget(reticle.transform);
     }
 
