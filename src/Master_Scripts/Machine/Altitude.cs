@@ -27,8 +27,8 @@ public class Altitude : MonoBehaviour
             height = 0;
         }
         float padding = Screen.height * (.11f);
-        float unitsPerFoot = (Screen.height - (padding * 2)) * ((float)height / (float)heightCap);
-        DialImage.transform.position = new Vector3(DialImage.gameObject.transform.position.x, unitsPerFoot + padding);
+        float dialHeight = (Screen.height - (padding * 2)) * ((float)height / (float)heightCap);
+        DialImage.transform.position = new Vector3(DialImage.gameObject.transform.position.x, dialHeight + padding);
         altiduteText.text = height + " feet";
     }
 }

@@ -30,15 +30,15 @@ public class TimerUI : MonoBehaviour
                 missionTime -= Time.deltaTime;
                 var displayTime = Mathf.Max(missionTime, 0f);
                 var mintues = (int)displayTime / 60;
-                var minuteMatch = Mathf.Floor(displayTime - (mintues * 60));
+                var seconds = Mathf.Floor(displayTime - (mintues * 60));
                 
-                if (minuteMatch < 10)
+                if (seconds < 10)
                 {
-                    missionText.text = "Arrival: " + mintues + ":0" + minuteMatch;
+                    missionText.text = "Arrival: " + mintues + ":0" + seconds;
                 }
                 else
                 {
-                    missionText.text = string.Format("Arrival: {0}:{1}", mintues,minuteMatch);
+                    missionText.text = string.Format("Arrival: {0}:{1}", mintues,seconds);
                 }
             }
         }
