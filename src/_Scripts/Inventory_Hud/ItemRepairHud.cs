@@ -25,7 +25,7 @@ public class ItemRepairHud : MonoBehaviour
             slot3.setItemCollected(refItems[2].item.ItemIdle);
         }
 
-        objectHealthBar.init(current/(float)totalHealth);
+        objectHealthBar.init(current/totalHealth);
 
     }
 

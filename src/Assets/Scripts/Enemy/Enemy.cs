@@ -31,7 +31,7 @@ public class Enemy : MonoBehaviour {
 			// Find all Healths in the scene
 			Health[] healths = FindObjectsOfType<Health> ();
 			// Set the reticle position to a random Health
-			Health randHealth = healths [(int)Random.Range (0, healths.Length)];
+			Health randHealth = healths [Random.Range (0, healths.Length)];
 			gun.reticle.transform.position = randHealth.transform.position;
 
 			// Wait to fire
